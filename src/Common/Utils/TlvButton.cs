@@ -31,7 +31,11 @@ namespace Common.Utils
             if (label != null)
                 tlv.Add(label.GetEntry());
             if (labelPressed != null)
-                tlv.Add(labelPressed.GetEntry());
+            {
+                var entry = labelPressed.GetEntry();
+                entry.type = TlvType_t.Label_Pressed_e;
+                tlv.Add(entry);
+            }
            return tlv.ToArray();
         }
         /// <inheritdoc cref="TlvLabel.FromArray(byte[])"/>

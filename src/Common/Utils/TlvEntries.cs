@@ -12,6 +12,14 @@ namespace Common.Utils {
     QrCode_e = 0x32,
     Label_e = 0x33,
     Button_e = 0x34,
+    /// <summary>
+    /// The pressed label of a button, written by TlvButton in place of Label_e.
+    /// </summary>
+    Label_Pressed_e = 0x35,
+    /// <summary>
+    /// A custom screen's background image is written as a TlvText, so it is read back by that type.
+    /// </summary>
+    BackgroundPng_e = Text_e,
   }
 
   public class TlvLabel : TlvBaseEntry {

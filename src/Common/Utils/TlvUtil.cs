@@ -38,6 +38,13 @@ namespace Common.Utils {
     }
 
     /// <summary>
+    /// The first entry of the given type, or null when there is none.
+    /// </summary>
+    public TlvEntry Get(TlvType_t type) {
+      return this.list.FirstOrDefault(e => e.type == type);
+    }
+
+    /// <summary>
     /// Also null when the slot holds a non-number entry or a number with empty data.
     /// </summary>
     public int? GetNumber(int index) {

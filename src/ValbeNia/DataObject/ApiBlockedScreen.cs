@@ -1,5 +1,5 @@
 using ValbeNia.Comm;
-using ValbeNia.Common.Utils;
+using Common.Utils;
 
 namespace ValbeNia.DataObject
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ValbeNia.Comm;
-using ValbeNia.Common.Utils;
+using Common.Utils;
 
 namespace ValbeNia.DataObject
 {

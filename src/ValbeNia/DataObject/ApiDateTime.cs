@@ -1,5 +1,5 @@
 using ValbeNia.Comm;
-using ValbeNia.Common.Utils;
+using Common.Utils;
 
 namespace ValbeNia.DataObject
 {
@@ -8,6 +8,15 @@ namespace ValbeNia.DataObject
     /// </summary>
     public class ApiDateTime : BaseObject<ApiDateTime>
     {
+        /// <summary>
+        /// Command parameter of DateTime_e: read the machine's date and time, or set them.
+        /// </summary>
+        public enum DateTimeSubCmd
+        {
+            Get_e = 0,
+            Set_e = 1,
+        }
+
         /// <summary>
         /// Year
         /// </summary>

@@ -1,6 +1,6 @@
 using System;
-using ValbeNia.Common.Utils;
-using static ValbeNia.Defines;
+using Common.Utils;
+using ValbeNia.Defines;
 
 namespace ValbeNia.DataObject
 {

@@ -1,6 +1,7 @@
 using System;
-using ValbeNia.Common.Utils;
-using static ValbeNia.Defines;
+using Common.Utils;
+using ValbeNia.Defines;
+using ModuleProcess_t = ValbeNia.Defines.ProductProcess_t;
 
 namespace ValbeNia.DataObject
 {

@@ -1,5 +1,5 @@
-using ValbeNia.Common.Utils;
-using static ValbeNia.Defines;
+using Common.Utils;
+using ValbeNia.Defines;
 
 namespace ValbeNia.DataObject
 {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using ValbeNia.Common.Utils;
-using static ValbeNia.Defines;
+using Common.Utils;
+using ValbeNia.Defines;
 
 namespace ValbeNia.DataObject
 {

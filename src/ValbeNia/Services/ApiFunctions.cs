@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System;
 using ValbeNia.Comm;
-using ValbeNia.Common.Utils;
+using Common.Utils;
 using ValbeNia.DataObject;
 using ValbeNia.Defines;
 
@@ -221,7 +221,7 @@ namespace ValbeNia.Services
         /// <param name="api">Api MilkOutletRinse is optional.</param>
         public bool DoMilkOutletRinse(ProcSide_t side, ApiMilkOutletRinse api = null)
         {
-            return Send(Command_t.DoMilkOutletRinse_e, (ushort)side, api?.ToArrayApi());
+            return Send(Command_t.MilkOutletRinse_e, (ushort)side, api?.ToArrayApi());
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace ValbeNia.Services
         /// <param name="api">Api ScreenRinse is oprional.</param>
         public bool DoScreenRinse(ProcSide_t side, ApiScreenRinse api = null)
         {
-            return Send(Command_t.DoScreenRinse_e, (ushort)side, api?.ToArrayApi());
+            return Send(Command_t.ScreenRinse_e, (ushort)side, api?.ToArrayApi());
         }
 
         /// <summary>
