@@ -31,9 +31,11 @@ namespace Common.Utils
         /// <returns>De byte.</returns>
         public byte ReadByte()
         {
-            // At end of stream ReadByte returns -1, which is cast to 0xFF here; short data is not
-            // detected.
-            return (byte)stream.ReadByte();
+            // Short data throws, so that a message shorter than its layout is not read as 0xFF.
+            int value = stream.ReadByte();
+            if (value < 0)
+                throw new EndOfStreamException();
+            return (byte)value;
         }
 
         /// <summary>
@@ -42,7 +44,7 @@ namespace Common.Utils
         /// <returns>De byte.</returns>
         public sbyte ReadSByte()
         {
-            return (sbyte)stream.ReadByte();
+            return (sbyte)ReadByte();
         }
 
         /// <summary>
@@ -52,9 +54,9 @@ namespace Common.Utils
         public short ReadShort()
         {
             byte[] buf = new byte[2];
-            // The number of bytes read is ignored, so a short stream leaves zero bytes in buf.
-            // BitConverter uses machine byte order, which is little-endian on the usual platforms.
-            stream.Read(buf, 0, buf.Length);
+            // A short stream throws. BitConverter uses machine byte order, which is little-endian
+            // on the usual platforms.
+            stream.ReadExactly(buf);
             return BitConverter.ToInt16(buf, 0);
         }
 
@@ -65,7 +67,7 @@ namespace Common.Utils
         public ushort ReadUShort()
         {
             byte[] buf = new byte[2];
-            stream.Read(buf, 0, buf.Length);
+            stream.ReadExactly(buf);
             return BitConverter.ToUInt16(buf, 0);
         }
 
@@ -76,7 +78,7 @@ namespace Common.Utils
         public int ReadInt()
         {
             byte[] buf = new byte[4];
-            stream.Read(buf, 0, buf.Length);
+            stream.ReadExactly(buf);
             return BitConverter.ToInt32(buf, 0);
         }
 
@@ -87,7 +89,7 @@ namespace Common.Utils
         public uint ReadUInt()
         {
             byte[] buf = new byte[4];
-            stream.Read(buf, 0, buf.Length);
+            stream.ReadExactly(buf);
             return BitConverter.ToUInt32(buf, 0);
         }
 
@@ -97,8 +99,8 @@ namespace Common.Utils
         /// <returns>Boolean waarde.</returns>
         public bool ReadBool()
         {
-            // Any non-zero byte counts as true; end of stream (-1) counts as false.
-            return stream.ReadByte() > 0;
+            // Any non-zero byte counts as true.
+            return ReadByte() > 0;
         }
 
         /// <summary>
@@ -108,12 +110,12 @@ namespace Common.Utils
         public TlvEntry ReadTlv()
         {
             TlvEntry entry = new TlvEntry();
-            entry.type = (TlvType_t)stream.ReadByte();
-            entry.length = (byte)stream.ReadByte();
+            entry.type = (TlvType_t)ReadByte();
+            entry.length = ReadByte();
             // A length of 0 gives an empty data array; the length fits in one byte, so it can be
             // at most 255.
             entry.data = new byte[entry.length];
-            stream.Read(entry.data, 0, entry.data.Length);
+            stream.ReadExactly(entry.data);
             return entry;
         }
 
@@ -155,7 +157,7 @@ namespace Common.Utils
         {
             // Throws for a negative length, and can allocate a large array for a huge length.
             byte[] buffer = new byte[length];
-            stream.Read(buffer, 0, buffer.Length);
+            stream.ReadExactly(buffer);
             return buffer;
         }
     }

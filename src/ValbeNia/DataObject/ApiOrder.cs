@@ -38,8 +38,7 @@ namespace ValbeNia.DataObject
             // Clear first so a reused object holds only the entries of the last message.
             orderList.Clear();
 
-            // Any leftover bytes are read as another entry, so a partial trailing entry is read as
-            // if it were whole.
+            // Any leftover bytes are read as another entry; a partial trailing entry fails the read.
             while (stream.BytesToRead > 0)
             {
                 var o = new OrderEntry();
