@@ -244,6 +244,7 @@ namespace Leader.Services
             // ApiFunctions, which depends on it.
             SerialService = new SerialService(this, this);
             ApiFunctions = new ApiFunctions(SerialService, this);
+            Task.Run(AutoConnect);
         }
         /// <summary>
         /// Zorgt ervoor dat een verbinding met het apparaat gemaakt wordt.
