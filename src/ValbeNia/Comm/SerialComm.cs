@@ -98,6 +98,7 @@ namespace ValbeNia.Comm
         private readonly Queue<Packet_t> queue = new Queue<Packet_t>();
         private readonly List<byte> received = new List<byte>();
         private readonly AutoResetEvent wakeUp = new AutoResetEvent(false);
+        private readonly AutoResetEvent dataReceived = new AutoResetEvent(false);
         private Thread worker;
         private volatile bool running;
         private volatile bool paused;
@@ -145,6 +146,8 @@ namespace ValbeNia.Comm
         {
             serialPort.DataReceived += OnDataReceived;
             serialPort.Open();
+            running = true;
+            new Thread(Read) { IsBackground = true, Name = "SerialComm reader" }.Start();
             StartThread();
         }
 
@@ -169,6 +172,7 @@ namespace ValbeNia.Comm
         {
             running = false;
             wakeUp.Set();
+            dataReceived.Set();
             serialPort.DataReceived -= OnDataReceived;
             if (serialPort.IsOpen)
                 serialPort.Close();
@@ -280,15 +284,25 @@ namespace ValbeNia.Comm
             return check;
         }
 
-        private void OnDataReceived()
+        private void OnDataReceived() => dataReceived.Set();
+
+        /// <summary>
+        /// Reads on a thread of its own, so that receiving never waits for the thread pool that
+        /// raises DataReceived. A port whose Read waits for data is read at once; one whose Read
+        /// answers 0 is read again when DataReceived tells of data.
+        /// </summary>
+        private void Read()
         {
+            byte[] buffer = new byte[4096];
             try
             {
-                lock (received)
+                while (running)
                 {
-                    byte[] buffer = new byte[4096];
                     int n = serialPort.Read(buffer, 0, buffer.Length);
-                    addRawData(buffer, n);
+                    if (n > 0)
+                        addRawData(buffer, n);
+                    else
+                        dataReceived.WaitOne();
                 }
             }
             catch
