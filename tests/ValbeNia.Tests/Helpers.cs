@@ -10,9 +10,11 @@ using MachineStandIn;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using ValbeNia.Comm;
 using ValbeNia.Services;
 using ValbeNiaExample;
 using Xunit;
+using static ValbeNia.Comm.SerialComm;
 
 // SerialService's mutex is static, and a transfer that waits more than 50 ms for it fails.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +32,10 @@ namespace ValbeNia.Tests
         /// Sees each write and returns the bytes that reach the peer, or null to lose them.
         /// </summary>
         public Func<byte[], byte[]> Line = bytes => bytes;
+        /// <summary>
+        /// The ports that GetPortNames lists and Init hands out by name.
+        /// </summary>
+        public Dictionary<string, MemoryPort> Ports = new Dictionary<string, MemoryPort>();
 
         public event Action DataReceived;
         public bool IsOpen { get; private set; }
@@ -46,11 +52,12 @@ namespace ValbeNia.Tests
             return (a, b);
         }
 
-        public string[] GetPortNames() => new[] { PortName };
+        public string[] GetPortNames() => Ports.Keys.ToArray();
         public ISerialPort Init(string portName, int baudRate)
         {
-            PortName = portName;
-            return this;
+            var port = Ports.GetValueOrDefault(portName, this);
+            port.PortName = portName;
+            return port;
         }
         public void Open() => IsOpen = true;
         public void Close() => IsOpen = false;
@@ -75,6 +82,56 @@ namespace ValbeNia.Tests
                     Peer.buffer.AddRange(bytes);
                 Peer.DataReceived?.Invoke();
             }
+        }
+    }
+
+    /// <summary>
+    /// SerialService on one end of an in-memory line, and a peer SerialComm at the machine's
+    /// address on the other that answers each request with Answer's payload (null: none).
+    /// </summary>
+    public sealed class Link : IDisposable
+    {
+        public readonly MemoryPort Api, Machine;
+        public readonly SerialService Service;
+        public readonly SerialComm Peer;
+        public readonly List<byte[]> Sent = new List<byte[]>();
+        public Func<Packet_t, byte[]> Answer = p => new byte[] { 1, 2, 3 };
+
+        public Link()
+        {
+            (Api, Machine) = MemoryPort.Pair();
+            Api.Line = bytes =>
+            {
+                lock (Sent)
+                    Sent.Add(bytes);
+                return bytes;
+            };
+            Peer = new SerialComm(65, Machine);
+            Peer.RegisterPacketReceivedHandler(p =>
+            {
+                if (!p.request)
+                    return;
+                byte[] data = Answer(p) ?? new byte[0];
+                Peer.EnqueuePacket(p.source, p.message, data, (ushort)data.Length, p.sequenceNumber);
+            });
+            Peer.Start();
+            Service = new SerialService(Api);
+            Assert.True(Service.Connect("api"));
+        }
+
+        /// <summary>
+        /// The data frames (flag bit 0 clear) that the service wrote.
+        /// </summary>
+        public List<byte[]> DataFrames()
+        {
+            lock (Sent)
+                return Sent.Where(f => (f[4] & 1) == 0).ToList();
+        }
+
+        public void Dispose()
+        {
+            Service.Disconnect();
+            Peer.Dispose();
         }
     }
 
