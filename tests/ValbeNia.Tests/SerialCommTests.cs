@@ -163,6 +163,23 @@ namespace ValbeNia.Tests
         }
 
         [Fact]
+        public void LateReplyNotTakenForTheNextAnswer()
+        {
+            using var link = new Link();
+            link.Answer = p =>
+            {
+                // The first answer comes after the ResponseTimeout.
+                if (p.message.command == (byte)Command_t.GetStatus_e)
+                    Thread.Sleep(600);
+                return new[] { p.message.command };
+            };
+
+            Assert.False(link.Service.SendAndGetResponse(Command_t.GetStatus_e, 0, null, out _));
+            Assert.True(link.Service.SendAndGetResponse(Command_t.GetSensorValues_e, 0, null, out Packet_t answer));
+            Assert.Equal(new[] { (byte)Command_t.GetSensorValues_e }, answer.data);
+        }
+
+        [Fact]
         public void PayloadLongerThanMaxPacketSizeRefused()
         {
             var comm = new SerialComm(64, new MemoryPort()) { MaxPacketSize = 4 };

@@ -367,11 +367,18 @@ namespace ValbeNia.Comm
                     return;
                 lastFrame = frame;
                 lastFrameAt = DateTime.UtcNow;
-                // The reply to our request; it also stands for an ACK that did not come through.
-                if (awaiting != null && p.source == awaiting.destination && p.sequenceNumber == awaiting.sequenceNumber)
+                Packet_t request = awaiting ?? (onLine?.request == true ? onLine : null);
+                if (request != null && p.source == request.destination && !p.request)
+                {
+                    // A reply with another sequence number answers an earlier request, too late:
+                    // it is not the answer to this one.
+                    if (p.sequenceNumber != request.sequenceNumber)
+                        return;
+                    // The answer; it also stands for an ACK that did not come through.
                     awaiting = null;
-                if (onLine != null && onLine.request && p.source == onLine.destination && p.sequenceNumber == onLine.sequenceNumber)
-                    onLine = null;
+                    if (onLine == request)
+                        onLine = null;
+                }
             }
             wakeUp.Set();
             packetReceived?.Invoke(p);
