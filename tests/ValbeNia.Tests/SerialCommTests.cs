@@ -127,8 +127,8 @@ namespace ValbeNia.Tests
             var frames = new List<byte[]>();
             var comm = new SerialComm(64, port) { AckTimeout = TimeSpan.FromMilliseconds(30) };
             var ackTimeout = new TaskCompletionSource<Packet_t>();
-            comm.RegisterAckTimeoutHandler(ackTimeout.SetResult);
-            comm.RegisterNackFailHandler(p => ackTimeout.SetException(new Exception("NackFail")));
+            comm.RegisterAckTimeoutHandler(p => ackTimeout.TrySetResult(p));
+            comm.RegisterNackFailHandler(p => ackTimeout.TrySetException(new Exception("NackFail")));
             comm.RegisterDataSentInterceptHandler(frames.Add);
             comm.Start();
             comm.EnqueuePacket(65, new Message_t(1, 0), null, 0);
@@ -141,7 +141,8 @@ namespace ValbeNia.Tests
             machine.Start();
             port.Line = bytes => bytes.Select((b, i) => i == bytes.Length - 1 ? (byte)~b : b).ToArray();
             var nackFail = new TaskCompletionSource<Packet_t>();
-            comm.RegisterNackFailHandler(nackFail.SetResult);
+            comm.RegisterNackFailHandler(p => nackFail.TrySetResult(p));
+            comm.RegisterAckTimeoutHandler(p => nackFail.TrySetException(new Exception("AckTimeout")));
             comm.EnqueuePacket(65, new Message_t(1, 0), null, 0);
             Assert.True(nackFail.Task.Wait(2000));
             Assert.Equal(2 * (1 + comm.MaxSendRepetition), frames.Count);
