@@ -356,6 +356,7 @@ namespace ValbeNia.Tests
             // Our request from 64 to 65, then the machine's ACK and answer from 65 to 64.
             Assert.StartsWith("Sysalio >> 02,41,40,", console.ToString());
             Assert.Contains("Sysalio << 02,40,41,", console.ToString());
+            Assert.True(machine.Log.Contains("Information: API: GetVersion"));
             Assert.True(machine.Log.Contains("Information: API: GetVersionResponse -> 1.1.9"));
         }
 

@@ -67,8 +67,7 @@ namespace Leader.Services
             try
             {
                 OP_Start();
-                // The name passed for logging is GetCustomScreenState, not GetCustomScreenState2.
-                return ApiFunctions.SendAndGetResponse<CustomScreenState>(out resp, Command_t.CustomScreenState_e, 0, null, nameof(GetCustomScreenState));
+                return ApiFunctions.SendAndGetResponse<CustomScreenState>(out resp, Command_t.CustomScreenState_e, 0, null, nameof(GetCustomScreenState2));
             }
             finally
             {

@@ -121,9 +121,7 @@ namespace ValbeNia.Services
         /// <param name="memberName">CallerMemberName used for logging purposes, don't use it</param>
         public bool SendAndGetResponse<T>(out T resp, Command_t cmd, ushort parameter = 0, byte[] data = null, [CallerMemberName] string memberName = "") where T : DataObject.BaseObject<T>
         {
-            // The caller's member name is not passed through, so logging shows the wrapper name
-            // instead of the API method.
-            return SendAndGetResponseData(out resp, cmd, parameter, data, false, "SendAndGetResponse");
+            return SendAndGetResponseData(out resp, cmd, parameter, data, false, memberName);
         }
 
         /// <summary>
@@ -132,7 +130,7 @@ namespace ValbeNia.Services
         /// </summary>
         public bool SendAndGetOptionalResponse<T>(out T resp, Command_t cmd, ushort parameter = 0, byte[] data = null, [CallerMemberName] string memberName = "") where T : DataObject.BaseObject<T>
         {
-            return SendAndGetResponseData(out resp, cmd, parameter, data, true, "SendAndGetOptionalResponse");
+            return SendAndGetResponseData(out resp, cmd, parameter, data, true, memberName);
         }
 
         /// <summary>
