@@ -20,7 +20,7 @@ namespace ValbeNia.Tests
             {
                 var written = new ApiProductParameter
                 {
-                    Version = version, ProductType = ProductType_t.LatteMacchiato_e, WaterQnty = 300, CakeThickness = 2.4, PrebrewTime = 1.2,
+                    Version = version, ProductType = ProductType_t.LatteMacchiato_e, WaterQnty = 300, CakeThickness = 2.4, PrebrewTime = 15,
                     SteamTime = 260, PumpSpeedMilk = 300, MilkDelayTime = 2.5, HotWaterQnty = 700, BypassQnty = 9,
                     MilkSort = MilkSort_t.MlkSortThree_e, AmericanoSequence = (AmericanoSequence_t)1,
                 };
@@ -29,7 +29,7 @@ namespace ValbeNia.Tests
 
                 var read = ApiProductParameter.CreateFromArrayApi(data);
                 Assert.Equal(version, read.Version);
-                Assert.Equal((ProductType_t.LatteMacchiato_e, (ushort)300, 2.4, 1.2), (read.ProductType, read.WaterQnty, read.CakeThickness, read.PrebrewTime));
+                Assert.Equal((ProductType_t.LatteMacchiato_e, (ushort)300, 2.4, 15.0), (read.ProductType, read.WaterQnty, read.CakeThickness, read.PrebrewTime));
                 var blank = new ApiProductParameter();
                 Assert.Equal(version >= Version_t.V2_30Bytes_e ? ((ushort)260, (ushort)300) : (blank.SteamTime, blank.PumpSpeedMilk), (read.SteamTime, read.PumpSpeedMilk));
                 Assert.Equal(version >= Version_t.V3_32Bytes_e ? 2.5 : blank.MilkDelayTime, read.MilkDelayTime);

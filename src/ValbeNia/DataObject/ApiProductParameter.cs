@@ -125,8 +125,7 @@ namespace ValbeNia.DataObject
             // under banker's rounding.
             stream.Write((ushort)Math.Round(CakeThickness * 10));
             stream.Write(PowderPress);
-            // One byte in tenths limits these times to 25.5 s; larger values wrap around. The
-            // reader treats the byte as signed, so anything above 12.7 s comes back negative.
+            // One byte in tenths limits these times to 25.5 s; larger values wrap around.
             stream.Write((byte)Math.Round(PrebrewTime * 10));
             stream.Write((byte)Math.Round(RelaxTime * 10));
             stream.Write((byte)(int)Math.Round(PressAfter * 10));
@@ -193,9 +192,9 @@ namespace ValbeNia.DataObject
             // Reads back the tenths written by ToArrayApi; 24 becomes 2.4.
             CakeThickness = (short)(stream.ReadShort()) / 10.0;
             PowderPress = (byte)stream.ReadByte();
-            PrebrewTime = (sbyte)stream.ReadSByte() / 10.0;
-            RelaxTime = (sbyte)stream.ReadSByte() / 10.0;
-            PressAfter = (sbyte)stream.ReadSByte() / 10.0;
+            PrebrewTime = stream.ReadByte() / 10.0;
+            RelaxTime = stream.ReadByte() / 10.0;
+            PressAfter = stream.ReadByte() / 10.0;
             MilkQnty = stream.ReadShort() / 10.0;
             MilkTemp = (Defines.MilkTemp_t)stream.ReadByte();
             MilkPercent = stream.ReadByte();
