@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using ValbeNia.DataObject;
 using ValbeNia.Defines;
@@ -96,6 +97,19 @@ namespace ValbeNia.Tests
             Assert.Equal(new[] { 1.5, 2.2 }, read.MctTimeList, (a, b) => Math.Abs(a - b) < 0.11);
             Assert.Equal(written.MilkSortList, read.MilkSortList);
             Assert.Empty(read.RpmList);
+
+            // Under a culture with a decimal comma the times are still written and read with a dot.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(new[] { 1.5, 2.2 }, ApiProductDump.CreateFromArrayApi(data).MctTimeList, (a, b) => Math.Abs(a - b) < 0.11);
+                Assert.Equal("1.5", new ApiProductDump { MctTimeList = new[] { 1.5 } }.strMctTime);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             // The base block ends with the product process: 53 bytes.
             var old = ApiProductDump.CreateFromArrayApi(data.Take(53).ToArray());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Defines = ValbeNia.Defines;
 
@@ -319,7 +320,7 @@ namespace ValbeNia.DataObject
         {
             try
             {
-                return String.Join(";", data.Select(e => e.ToString(format)).ToArray());
+                return String.Join(";", data.Select(e => e.ToString(format, CultureInfo.InvariantCulture)).ToArray());
             }
             catch { }
             return "";
@@ -329,9 +330,8 @@ namespace ValbeNia.DataObject
         {
             try
             {
-                // The numbers are parsed with the current culture, so a string written under a
-                // culture that uses a different decimal separator does not read back.
-                return data.Split(';').ToList().Select(e => Double.Parse(e)).ToArray();
+                // The numbers are written and parsed with a dot, whatever the current culture.
+                return data.Split(';').ToList().Select(e => Double.Parse(e, CultureInfo.InvariantCulture)).ToArray();
             }
             catch { }
             return new double[] { };
