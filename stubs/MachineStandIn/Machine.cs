@@ -157,7 +157,7 @@ namespace MachineStandIn
                         break;
                     case Command_t.CustomScreen_e:
                         customScreen = param != 2 && param != 4;
-                        line = $" {(customScreen ? "show" : "hide")} mode={param}" + (customScreen ? Describe(ApiCustomScreen.CreateFromArrayApi(p.data)) : "");
+                        line = $" {(customScreen ? "show" : "hide")} mode={param}" + (customScreen && p.data != null ? Describe(ApiCustomScreen.CreateFromArrayApi(p.data)) : "");
                         break;
                     case Command_t.CustomScreenState_e:
                         reply = new ValbeNiaService.CustomScreenState { result1 = (byte)(customScreen ? 1 : 0) }.ToArrayApi();
