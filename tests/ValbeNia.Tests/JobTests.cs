@@ -258,6 +258,13 @@ namespace ValbeNia.Tests
             Assert.True(service.GetCustomScreenState(out state));
             Assert.Equal(0, state);
             machine.AssertReceived("CustomScreen show mode=5 label='Welcome' qr='https://example.invalid/pay' button=7 'OK' background='back.png'", () => Assert.True(service.ShowCustomFullScreen(ProcSide_t.Left_e, screen)));
+
+            // A label over 255 bytes does not fit its length byte: none of the screen's entries is
+            // sent, rather than entries whose framing is corrupted.
+            var tooLong = new ApiCustomScreen();
+            tooLong.AddLabel(new TlvLabel { text = new string('x', 300) });
+            tooLong.AddButton(new TlvButton { buttonId = 7, label = new TlvLabel { text = "OK" } });
+            machine.AssertReceived("CustomScreen show mode=3", () => service.ShowCustomScreen(ProcSide_t.Right_e, tooLong));
         }
 
         [Fact]

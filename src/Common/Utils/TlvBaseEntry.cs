@@ -23,9 +23,8 @@ namespace Common.Utils
                 type = Type,
                 data = ToArray(),
             };
-            // The length is truncated to one byte: 300 bytes of data would give a length of 44 and
-            // corrupt the framing, so data must stay at or below 255 bytes.
-            entry.length = (byte)entry.data.Length;
+            // The length takes one byte: data over 255 bytes throws rather than corrupt the framing.
+            entry.length = checked((byte)entry.data.Length);
             return entry;
         }
     }
