@@ -57,8 +57,7 @@ namespace ValbeNia.Tests
             using var link = new Link { Answer = p => null };
             var api = new ApiFunctions(link.Service);
 
-            // GetSelectorProduct reports a failed request only through its null answer.
-            Assert.True(api.GetSelectorProduct(out ApiSelectorProduct product, ProcSide_t.Right_e));
+            Assert.False(api.GetSelectorProduct(out ApiSelectorProduct product, ProcSide_t.Right_e));
             Assert.Null(product);
             Assert.False(api.GetBlockedScreenState(out ScreensaverState_t state));
             Assert.Equal(ScreensaverState_t.Undef_e, state);

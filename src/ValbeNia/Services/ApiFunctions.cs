@@ -461,8 +461,7 @@ namespace ValbeNia.Services
                 selectorProduct = null;
             }
 
-            // This always returns true; a failed request shows only as selectorProduct being null.
-            return true;
+            return rc;
         }
 
         #endregion
