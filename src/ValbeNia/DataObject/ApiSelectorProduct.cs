@@ -41,27 +41,20 @@ namespace ValbeNia.DataObject
 
         protected override void FromArrayApi(ArrayStreamReader stream)
         {
-            // Exceptions are swallowed, so a short message leaves the later fields at their
-            // defaults instead of returning null.
-            try
+            // A message short of its required fields throws, and CreateFromArrayApi returns null.
+            Side = (ProcSide_t)stream.ReadByte();
+            ProdId = stream.ReadByte();
+            BeanHopper = (BeanHopper_t)stream.ReadByte();
+            CakeThickness = Math.Round(stream.ReadShort() / 10.0, 1);
+            MilkSort = (MilkSort_t)stream.ReadByte();
+            ProductNbr = stream.ReadShort();
+            ProductPrice = Math.Round(stream.ReadUShort() / 100.0, 2);
+            MilkTemperature = stream.ReadByte();
+            // The powder dispenser byte is optional; older messages end before it, and then
+            // the field keeps its default.
+            if (stream.BytesToRead > 0)
             {
-                Side = (ProcSide_t)stream.ReadByte();
-                ProdId = stream.ReadByte();
-                BeanHopper = (BeanHopper_t)stream.ReadByte();
-                CakeThickness = Math.Round(stream.ReadShort() / 10.0, 1);
-                MilkSort = (MilkSort_t)stream.ReadByte();
-                ProductNbr = stream.ReadShort();
-                ProductPrice = Math.Round(stream.ReadUShort() / 100.0, 2);
-                MilkTemperature = stream.ReadByte();
-                // The powder dispenser byte is optional; older messages end before it, and then
-                // the field keeps its default.
-                if (stream.BytesToRead > 0)
-                {
-                    PowderDispenser = (PowderUnitDispenser_t)stream.ReadByte();
-                }
-            }
-            catch (Exception)
-            {
+                PowderDispenser = (PowderUnitDispenser_t)stream.ReadByte();
             }
         }
     }
