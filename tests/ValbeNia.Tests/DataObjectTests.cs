@@ -76,12 +76,11 @@ namespace ValbeNia.Tests
             Assert.Equal(written.Water, read.Water);
             Assert.Equal((false, true), (read.HasPendingSelectorProductLeft, read.HasPendingSelectorProductRight));
 
-            // Without the six key ids the byte left over is the flag byte; a truncated message is
-            // read in part.
+            // Without the six key ids the byte left over is the flag byte; a message truncated
+            // within its required bytes is no status.
             var old = ApiStatus.CreateFromArrayApi(data.Take(13).Append((byte)1).ToArray());
             Assert.Equal((0, true), (old.CoffeeMilkL.productKeyId, old.HasPendingSelectorProductLeft));
-            var truncated = ApiStatus.CreateFromArrayApi(data.Take(3).ToArray());
-            Assert.Equal((ModuleAction_t.ActionPreheat_e, ModuleStatus_t.notReady_e), (truncated.CoffeeMilkL.action, truncated.SteamL.status));
+            Assert.Null(ApiStatus.CreateFromArrayApi(data.Take(3).ToArray()));
         }
 
         [Fact]

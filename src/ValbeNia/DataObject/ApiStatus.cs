@@ -81,64 +81,57 @@ namespace ValbeNia.DataObject
 
         protected override void FromArrayApi(ArrayStreamReader stream)
         {
-            // Any read failure is swallowed, so a truncated message yields a partly filled object
-            // instead of null.
-            try
+            // A message truncated within its required bytes throws, and CreateFromArrayApi returns null.
+            MachineMode = stream.ReadByte();
+            CoffeeMilkL = new CoffeeMilkModule_t();
+            CoffeeMilkR = new CoffeeMilkModule_t();
+            SteamL = new SteamModule_t();
+            SteamR = new SteamModule_t();
+            Water = new WaterModule_t();
+            byte b = stream.ReadByte();
+            CoffeeMilkL.status = (ModuleStatus_t)(b & 0x0F);
+            CoffeeMilkL.action = (ModuleAction_t)(b >> 4);
+            b = stream.ReadByte();
+            CoffeeMilkR.status = (ModuleStatus_t)(b & 0x0F);
+            CoffeeMilkR.action = (ModuleAction_t)(b >> 4);
+            b = stream.ReadByte();
+            SteamL.status = (ModuleStatus_t)(b & 0x0F);
+            SteamL.action = (ModuleAction_t)(b >> 4);
+            b = stream.ReadByte();
+            SteamR.status = (ModuleStatus_t)(b & 0x0F);
+            SteamR.action = (ModuleAction_t)(b >> 4);
+            b = stream.ReadByte();
+            Water.status = (ModuleStatus_t)(b & 0x0F);
+            Water.action = (ModuleAction_t)(b >> 4);
+            CoffeeMilkL.process = (ModuleProcess_t)stream.ReadByte();
+            CoffeeMilkR.process = (ModuleProcess_t)stream.ReadByte();
+            SteamL.process = (ModuleProcess_t)stream.ReadByte();
+            SteamR.process = (ModuleProcess_t)stream.ReadByte();
+            Water.process = (ModuleProcess_t)stream.ReadByte();
+            b = stream.ReadByte();
+            CoffeeMilkL.exactCoffeeAction = (ExactCoffeeAction_t)(b >> 4);
+            CoffeeMilkR.exactCoffeeAction = (ExactCoffeeAction_t)(b & 0x0F);
+            b = stream.ReadByte();
+            CoffeeMilkL.exactMilkAction = (ExactMilkAction_t)(b >> 4);
+            CoffeeMilkR.exactMilkAction = (ExactMilkAction_t)(b & 0x0F);
+            // The six key ids are read only as a complete group; with fewer than six bytes
+            // left they keep their defaults, and that remainder can still be taken as the flag
+            // byte below.
+            if (stream.BytesToRead >= 6)
             {
-                MachineMode = stream.ReadByte();
-                CoffeeMilkL = new CoffeeMilkModule_t();
-                CoffeeMilkR = new CoffeeMilkModule_t();
-                SteamL = new SteamModule_t();
-                SteamR = new SteamModule_t();
-                Water = new WaterModule_t();
-                byte b = stream.ReadByte();
-                CoffeeMilkL.status = (ModuleStatus_t)(b & 0x0F);
-                CoffeeMilkL.action = (ModuleAction_t)(b >> 4);
-                b = stream.ReadByte();
-                CoffeeMilkR.status = (ModuleStatus_t)(b & 0x0F);
-                CoffeeMilkR.action = (ModuleAction_t)(b >> 4);
-                b = stream.ReadByte();
-                SteamL.status = (ModuleStatus_t)(b & 0x0F);
-                SteamL.action = (ModuleAction_t)(b >> 4);
-                b = stream.ReadByte();
-                SteamR.status = (ModuleStatus_t)(b & 0x0F);
-                SteamR.action = (ModuleAction_t)(b >> 4);
-                b = stream.ReadByte();
-                Water.status = (ModuleStatus_t)(b & 0x0F);
-                Water.action = (ModuleAction_t)(b >> 4);
-                CoffeeMilkL.process = (ModuleProcess_t)stream.ReadByte();
-                CoffeeMilkR.process = (ModuleProcess_t)stream.ReadByte();
-                SteamL.process = (ModuleProcess_t)stream.ReadByte();
-                SteamR.process = (ModuleProcess_t)stream.ReadByte();
-                Water.process = (ModuleProcess_t)stream.ReadByte();
-                b = stream.ReadByte();
-                CoffeeMilkL.exactCoffeeAction = (ExactCoffeeAction_t)(b >> 4);
-                CoffeeMilkR.exactCoffeeAction = (ExactCoffeeAction_t)(b & 0x0F);
-                b = stream.ReadByte();
-                CoffeeMilkL.exactMilkAction = (ExactMilkAction_t)(b >> 4);
-                CoffeeMilkR.exactMilkAction = (ExactMilkAction_t)(b & 0x0F);
-                // The six key ids are read only as a complete group; with fewer than six bytes
-                // left they keep their defaults, and that remainder can still be taken as the flag
-                // byte below.
-                if (stream.BytesToRead >= 6)
-                {
-                    CoffeeMilkL.productKeyId = stream.ReadByte();
-                    CoffeeMilkR.productKeyId = stream.ReadByte();
-                    SteamL.productKeyId = stream.ReadByte();
-                    SteamR.productKeyId = stream.ReadByte();
-                    Water.productKeyIdLeft = stream.ReadByte();
-                    Water.productKeyIdRight = stream.ReadByte();
-                }
-                // The flag byte is optional too, so older messages leave both flags false.
-                if (stream.BytesToRead >= 1)
-                {
-                    b = stream.ReadByte();
-                    HasPendingSelectorProductLeft = (b & 0x01) > 0;
-                    HasPendingSelectorProductRight = (b & 0x02) > 0;
-                }
+                CoffeeMilkL.productKeyId = stream.ReadByte();
+                CoffeeMilkR.productKeyId = stream.ReadByte();
+                SteamL.productKeyId = stream.ReadByte();
+                SteamR.productKeyId = stream.ReadByte();
+                Water.productKeyIdLeft = stream.ReadByte();
+                Water.productKeyIdRight = stream.ReadByte();
             }
-            catch (Exception)
+            // The flag byte is optional too, so older messages leave both flags false.
+            if (stream.BytesToRead >= 1)
             {
+                b = stream.ReadByte();
+                HasPendingSelectorProductLeft = (b & 0x01) > 0;
+                HasPendingSelectorProductRight = (b & 0x02) > 0;
             }
         }
     }
