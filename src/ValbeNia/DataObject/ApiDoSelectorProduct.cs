@@ -62,26 +62,23 @@ namespace ValbeNia.DataObject
         /// <param name="data">Data-Stream</param>
         protected override void FromArrayApi(ArrayStreamReader data)
         {
-            try
+            // A reply with no bytes is read as an empty selector product; one short of the five
+            // required bytes throws, and CreateFromArrayApi returns null.
+            IsEmpty = data.BytesToRead == 0 ? true : false;
+            if (!IsEmpty)
             {
-                // A reply with no bytes is read as an empty selector product.
-                IsEmpty = data.BytesToRead == 0 ? true : false;
-                if (!IsEmpty)
+                ProdId = data.ReadByte();
+                BeanHopper = (SelectorBeanHopper_t)data.ReadByte();
+                CakeThickness = (SelectorCakeThickness_t)data.ReadByte();
+                MilkSort = (SelectorMilkSort_t)data.ReadByte();
+                MilkTemperature = (SelectorMilkTemperature_t)data.ReadByte();
+                // The powder dispenser byte is optional; without it, PowderDispenser keeps its
+                // previous value.
+                if (data.BytesToRead>0)
                 {
-                    ProdId = data.ReadByte();
-                    BeanHopper = (SelectorBeanHopper_t)data.ReadByte();
-                    CakeThickness = (SelectorCakeThickness_t)data.ReadByte();
-                    MilkSort = (SelectorMilkSort_t)data.ReadByte();
-                    MilkTemperature = (SelectorMilkTemperature_t)data.ReadByte();
-                    // The powder dispenser byte is optional; without it, PowderDispenser keeps its
-                    // previous value.
-                    if (data.BytesToRead>0)
-                    {
-                        PowderDispenser = (SelectorPowderDispenser_t)data.ReadByte();
-                    }
+                    PowderDispenser = (SelectorPowderDispenser_t)data.ReadByte();
                 }
             }
-            catch { }
         }
     }
 }

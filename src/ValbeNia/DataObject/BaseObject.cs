@@ -37,8 +37,7 @@ namespace ValbeNia.DataObject
         }
 
         /// <summary>
-        /// A read that throws returns null. Objects that catch their own exceptions instead return
-        /// partial data, and a null buffer also ends in null.
+        /// A read that throws returns null, and so does a null buffer.
         /// </summary>
         public static T CreateFromArrayApi(byte[] buffer)
         {
