@@ -81,7 +81,8 @@ namespace ValbeNia.DataObject
 
         protected override void FromArrayApi(ArrayStreamReader stream)
         {
-            // A message truncated within its required bytes throws, and CreateFromArrayApi returns null.
+            // A message truncated within its required bytes throws, and CreateFromArrayApi returns
+            // null.
             MachineMode = stream.ReadByte();
             CoffeeMilkL = new CoffeeMilkModule_t();
             CoffeeMilkR = new CoffeeMilkModule_t();
