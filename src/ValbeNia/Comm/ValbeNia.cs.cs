@@ -257,7 +257,7 @@ namespace Leader.Services
                 // Waits while any public call holds op_busy, so the ping and the disconnect below
                 // never run in the middle of a user request.
                 while (Interlocked.Read(ref op_busy) > 0) // Operation is bezig.
-                    await Task.Delay(ImageCount);
+                    await Task.Delay(10);
                 if (SerialService.IsConnected)
                 {
                     long op_last_time = Interlocked.Read(ref op_last);
@@ -267,17 +267,17 @@ namespace Leader.Services
                     {
                         // Age of the last finished operation, taken from wall-clock ticks; a
                         // system clock change can stretch or shrink this gap.
-                        TimeSpan diff = TimeSpan.FromTicks(DateTime.Now.Ticks - (op_last_time));
+                        TimeSpan diff = TimeSpan.FromTicks(DateTime.Now.Ticks - op_last_time);
                         // After 5 seconds of idle time the status request keeps the link active
                         // between user calls.
                         if (diff.TotalSeconds > 5)  // De seriele poort wordt elke paar seconden geopend en gesloten..
                         {
                             ApiFunctions.GetStatus(out _); // Ping the status.
                         }
-                        // ImageCount * 6 is 60 seconds; an idle link older than that is dropped,
-                        // and op_last is reset first so the next pass takes the reconnect branch
-                        // instead of disconnecting again.
-                        if (diff.TotalSeconds > (ImageCount * 6))
+                        // An idle link older than 60 seconds is dropped, and op_last is reset first
+                        // so the next pass takes the reconnect branch instead of disconnecting
+                        // again.
+                        if (diff.TotalSeconds > 60)
                         {
                             Interlocked.Exchange(ref op_last, 0);
                             SerialService.Disconnect();
@@ -285,13 +285,13 @@ namespace Leader.Services
                     }
                     // Short 10 ms delay keeps the loop responsive to op_busy and the idle
                     // thresholds.
-                    await Task.Delay(ImageCount);
+                    await Task.Delay(10);
                 }
                 else
                 {
-                    // Not connected: retry every 2 * ImageCount, that is 20 ms.
+                    // Not connected: retry every 20 ms.
                     SerialService.AutoConnect();
-                    await Task.Delay(2 * ImageCount);
+                    await Task.Delay(20);
                 }
             }
         }
