@@ -21,9 +21,9 @@ namespace ValbeNia.Services
         private static Mutex mutex = new Mutex();
 
         /// <summary>
-        /// Packet type used for all enqueued requests
+        /// Destination address of all enqueued requests: the machine
         /// </summary>
-        private const byte PACKET_TYPE_REQUEST = 65;
+        private const byte DESTINATION_ADDRESS = 65;
 
         /// <summary>
         /// port handler class of PCL
@@ -336,12 +336,12 @@ namespace ValbeNia.Services
 
                         if (expectResponse == ExpectResponse_t.NoResponse_e)
                         {
-                            Comm.EnqueuePacket(PACKET_TYPE_REQUEST, message, data, dataLength);
+                            Comm.EnqueuePacket(DESTINATION_ADDRESS, message, data, dataLength);
                         }
                         else
                         {
                             // The final true marks the packet as waiting for a response.
-                            Comm.EnqueuePacket(PACKET_TYPE_REQUEST, message, data, dataLength, true);
+                            Comm.EnqueuePacket(DESTINATION_ADDRESS, message, data, dataLength, true);
                         }
                     }
                     catch
