@@ -31,7 +31,7 @@ namespace ValbeNia.Services
         private ISerialPort serialPort = null;
 
         /// <summary>
-        /// checked
+        /// Whether the port of the serial communication is open.
         /// </summary>
         public virtual bool IsConnected
         {
@@ -47,7 +47,7 @@ namespace ValbeNia.Services
         }
 
         /// <summary>
-        /// checked
+        /// The name of the port last connected to.
         /// </summary>
         public virtual string PortName { get; set; }
 
