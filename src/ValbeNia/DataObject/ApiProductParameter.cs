@@ -1,6 +1,5 @@
 using Common.Utils;
 using Defines = ValbeNia.Defines;
-using static ValbeNia.DataObject.ApiProductParameter;
 using System;
 
 namespace ValbeNia.DataObject
@@ -190,8 +189,8 @@ namespace ValbeNia.DataObject
             WaterQnty = stream.ReadUShort();
             BeanHopper = (Defines.BeanHopper_t)stream.ReadByte();
             // Reads back the tenths written by ToArrayApi; 24 becomes 2.4.
-            CakeThickness = (short)(stream.ReadShort()) / 10.0;
-            PowderPress = (byte)stream.ReadByte();
+            CakeThickness = stream.ReadShort() / 10.0;
+            PowderPress = stream.ReadByte();
             PrebrewTime = stream.ReadByte() / 10.0;
             RelaxTime = stream.ReadByte() / 10.0;
             PressAfter = stream.ReadByte() / 10.0;
@@ -212,8 +211,8 @@ namespace ValbeNia.DataObject
                 EverfoamMode = (Defines.EverfoamMode_t)stream.ReadByte();
                 AirStopTemp = stream.ReadByte();
                 AirStopTime = stream.ReadShort() / 10.0;
-                PumpSpeedMilk = (ushort)stream.ReadUShort();
-                PumpSpeedFoam = (ushort)stream.ReadUShort();
+                PumpSpeedMilk = stream.ReadUShort();
+                PumpSpeedFoam = stream.ReadUShort();
                 AirQuantity = stream.ReadByte();
             }
 
