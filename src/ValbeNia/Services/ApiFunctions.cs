@@ -54,7 +54,7 @@ namespace ValbeNia.Services
             {
                 // Only with an exchange service is the port disconnected when the host application
                 // exits.
-                exchangeService.ApplicationExit += new EventHandler(this.Application_ApplicationExit);
+                exchangeService.ApplicationExit += Application_ApplicationExit;
             }
             TimeExtension = 0;
         }
@@ -63,8 +63,7 @@ namespace ValbeNia.Services
         /// Raised around each transfer so a host can, for example, show a busy state; it fires only
         /// when the port is connected.
         /// </summary>
-        public delegate void TransmissionDelegate( Command_t cmd)
-    ;
+        public delegate void TransmissionDelegate(Command_t cmd);
         public event TransmissionDelegate TransmissionStart;
         public event TransmissionDelegate TransmissionEnd;
 
@@ -239,7 +238,7 @@ namespace ValbeNia.Services
         /// <returns><c>true</c>, if info messages were got, <c>false</c> otherwise.</returns>
         /// <param name="resp">Response.</param>
         public bool GetInfoMessages(out ApiInfoMessages resp)
-             {
+        {
             return SendAndGetResponse(out resp, Command_t.GetInfoMessages_e);
         }
 
@@ -362,7 +361,7 @@ namespace ValbeNia.Services
 
             // Parameter 1 shows the blocked screen with the picture name as TLV text; parameter 0
             // hides it.
-            return Send(Command_t.BlockedScreenMode_e, (ushort)1, parameter.ToArrayApi());
+            return Send(Command_t.BlockedScreenMode_e, 1, parameter.ToArrayApi());
         }
 
         /// <summary>
@@ -371,7 +370,7 @@ namespace ValbeNia.Services
         /// <returns><c>true</c>, if blocked screen was hidden, <c>false</c> otherwise.</returns>
         public bool HideBlockedScreen()
         {
-            return Send(Command_t.BlockedScreenMode_e, (ushort)0);
+            return Send(Command_t.BlockedScreenMode_e, 0);
         }
 
         /// <summary>
