@@ -106,9 +106,9 @@ namespace ValbeNia.DataObject
                 }
                 else if (newEntry.type == TlvType_t.Button_e)
                 {
-                    TlvButton loginButton = TlvButton.FromArray(newEntry.data);
+                    TlvButton button = TlvButton.FromArray(newEntry.data);
                     // add to elementList
-                    elementList.Add(loginButton);
+                    elementList.Add(button);
                 }
             }
         }
