@@ -36,7 +36,7 @@ namespace Common.Utils
                 entry.type = TlvType_t.Label_Pressed_e;
                 tlv.Add(entry);
             }
-           return tlv.ToArray();
+            return tlv.ToArray();
         }
         /// <inheritdoc cref="TlvLabel.FromArray(byte[])"/>
         public static TlvButton FromArray(byte[] buffer)

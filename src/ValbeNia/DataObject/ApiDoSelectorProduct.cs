@@ -64,7 +64,7 @@ namespace ValbeNia.DataObject
         {
             // A reply with no bytes is read as an empty selector product; one short of the five
             // required bytes throws, and CreateFromArrayApi returns null.
-            IsEmpty = data.BytesToRead == 0 ? true : false;
+            IsEmpty = data.BytesToRead == 0;
             if (!IsEmpty)
             {
                 ProdId = data.ReadByte();
